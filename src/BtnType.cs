@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The kinds of command buttons.
+/// </summary>
+public enum BtnType {
+		Move,
+		Act,
+		Attack,
+		Stay
+}
