@@ -98,6 +98,7 @@ public class Player
 				screen.AppendLine("highlighted " + Cell(r.transform));
 			Tooltip tooltip = Object.FindObjectOfType<Tooltip>();
 			if (tooltip) screen.AppendLine("tooltip: " + tooltip.GetComponentInChildren<Text>().text.TrimEnd().Replace("\n", " | "));
+			screen.AppendLine("cursor: " + (Cursor.texture ? Cursor.texture.name : "default"));
 		}
 		screen.AppendLine("shown: " + string.Join(", ", parts.Where(p => p.activeInHierarchy).Select(p => p.name)));
 		Image actImage = parts.FirstOrDefault(p => p.name == "command panel")?.GetComponentInChildren<Image>();

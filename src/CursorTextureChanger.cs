@@ -63,10 +63,12 @@ public class CursorTextureChanger : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Takes one of the cursor ids above; the body is empty, so calls currently have no visible
-	/// effect.
+	/// Takes one of the cursor ids above and sets the cursor to the texture of that id.
 	/// </summary>
 	public static void changeTexture(int id)
 	{
+		Texture2D[] textures = { a.texture0, a.texture1, a.texture2, a.texture3, a.texture4, a.texture5, a.texture6, a.texture7, a.texture8, a.texture9,
+			a.texture10, a.texture11, a.texture12, a.texture13, a.texture14, a.texture15, a.texture16, a.texture17, a.texture18, a.texture19 };
+		Cursor.SetCursor(textures[id], Vector2.zero, CursorMode.Auto);
 	}
 }

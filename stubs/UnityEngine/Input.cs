@@ -66,6 +66,16 @@ namespace UnityEngine
 		public static void Log(object message) => System.Console.Error.WriteLine(message);
 	}
 
+	public enum CursorMode { Auto }
+
+	public static class Cursor
+	{
+		/// <summary>The stand-in's own: the texture last set, which the start shows.</summary>
+		public static Texture2D texture { get; private set; }
+
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Cursor.texture = texture;
+	}
+
 	public class Renderer : Component
 	{
 		public Material material;
