@@ -47,18 +47,19 @@ public class Player
 	}
 
 	// Holds the input button for one frame, then releases it.
-	void Press(string inputButton)
+	static void Press(string inputButton)
 	{
 		Input.held.Add(inputButton);
-		Step(null);
+		Engine.Frame();
 		Input.held.Remove(inputButton);
 		Step(null);
 	}
 
-	// A frame, and one more after each scene load, so that the new scene starts.
+	// A frame, then one more, and another after each scene load, so that what was made starts.
 	static void Step(Action events)
 	{
-		if (Engine.Frame(events)) while (Engine.Frame()) { }
+		Engine.Frame(events);
+		while (Engine.Frame()) { }
 	}
 
 	/// <summary>The scene loaded, if it changed, and the console lines added since the last call.</summary>
