@@ -12,6 +12,7 @@ using Object = UnityEngine.Object;
 
 public class Player
 {
+	static readonly string[] ButtonCommands = { "next", "act", "move", "attack", "stay", "troll", "retry", "nextlevel", "fly" };
 	static readonly string[] Types = { "NasaMember", "Buddhist", "Doctor", "Hunter", "Psychiatrist", "Warrior" };
 	// Buttons by command, and the parts that look names when shown.
 	readonly Dictionary<string, (GameObject shown, Action press)> buttons = new Dictionary<string, (GameObject, Action)>();
@@ -37,9 +38,9 @@ public class Player
 		}
 		else if (line.Trim() == "pony") Press("Pony");
 		else if (line.Trim() == "look") return Output() + Look();
-		else if (words.Length == 1 && buttons.TryGetValue(words[0], out var button))
+		else if (words.Length == 1 && ButtonCommands.Contains(words[0]))
 		{
-			if (!button.shown.activeInHierarchy) return Output() + words[0] + " is not shown\n";
+			if (!buttons.TryGetValue(words[0], out var button) || !button.shown.activeInHierarchy) return Output() + words[0] + " is not shown\n";
 			Step(button.press);
 		}
 		else if (words.Length > 0) return "unknown command: " + line.Trim() + "\n";
@@ -66,13 +67,17 @@ public class Player
 	public string Output()
 	{
 		var output = new StringBuilder();
-		if (sceneShown != Engine.loadedScene) output.AppendLine("[scene " + (sceneShown = Engine.loadedScene) + "]");
-		if (console != ConsoleScript.a) (console, consoleShown) = (ConsoleScript.a, 0);
-		if (console)
+		void Flush()
 		{
+			if (!console) return;
 			output.Append(console.text.text.Substring(consoleShown));
 			consoleShown = console.text.text.Length;
 		}
+		// The old scene's last lines, the scene loaded, then the new scene's console.
+		Flush();
+		if (sceneShown != Engine.loadedScene) output.AppendLine("[scene " + (sceneShown = Engine.loadedScene) + "]");
+		if (console != ConsoleScript.a) (console, consoleShown) = (ConsoleScript.a, 0);
+		Flush();
 		return output.ToString();
 	}
 
