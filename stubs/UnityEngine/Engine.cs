@@ -58,8 +58,8 @@ namespace UnityEngine
 					Call(b, "Start");
 				}
 			Safely(events);
-			foreach (MonoBehaviour b in Behaviours().Where(b => b.started).ToList())
-				if (b.gameObject.activeInHierarchy) Call(b, "Update");
+			foreach (MonoBehaviour b in Behaviours().Where(b => b.started && b.gameObject.activeInHierarchy))
+				Call(b, "Update");
 			Input.EndFrame();
 			if (pending < 0) return false;
 			// All objects of the old scene go; the new one is built, then awoken.

@@ -156,7 +156,6 @@ namespace UnityEngine
 				if (_parent != null) _parent.children.Remove(this); else Engine.roots.Remove(gameObject);
 				_parent = value;
 				if (value != null) value.children.Add(this); else Engine.roots.Add(gameObject);
-				Engine.Wake(gameObject);
 			}
 		}
 	}
