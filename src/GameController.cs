@@ -213,7 +213,7 @@ public class GameController : MonoBehaviour
             {
                 if (inRange(new Point(i, j)))
                 {
-                    GameObject markerClone = (GameObject)Instantiate(GridMarker, SpacePoint(new Point(i, j)), new Quaternion());
+                    GameObject markerClone = (GameObject)Instantiate(GridMarker, SpacePoint(new Point(i, j)), Quaternion.identity);
                     markerClone.transform.parent = transform;
 
                     _grid[i + 50][j + 50] = markerClone;
@@ -536,9 +536,9 @@ public class GameController : MonoBehaviour
         // even if it is occupied.
         do
         {
-            p = _edges[(int)(Random.value * _edgesDB)];
+            p = _edges[Random.Range(0, _edgesDB)];
         } while (++i < 100 && (enemy(p) || nasaMember(p)));
-        SectarianController enm = ((GameObject)Instantiate(Sectarian, SpacePoint(p), new Quaternion(0, 0, 0, 0))).GetComponent<SectarianController>();
+        SectarianController enm = ((GameObject)Instantiate(Sectarian, SpacePoint(p), Quaternion.identity)).GetComponent<SectarianController>();
         enm.transform.parent = transform;
         setEnemy(p, enm);
     }

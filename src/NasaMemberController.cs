@@ -64,7 +64,7 @@ public class NasaMemberController : MonoBehaviour {
 		alive = true;
 		busy = 0;
 		
-		_cylinder = (GameObject) Instantiate(Cylinder, transform.position, (new Quaternion(0,0,0,0)));
+		_cylinder = (GameObject) Instantiate(Cylinder, transform.position, Quaternion.identity);
 		_cylinder.transform.parent = transform;
 		_cylRend = _cylinder.GetComponent<Renderer>();
 		_cylRend.material = CursorTextureChanger.a.IdleCylinderMaterial;

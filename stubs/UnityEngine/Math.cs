@@ -65,5 +65,8 @@ namespace UnityEngine
 
 		/// <summary>From 0 to 1, both included.</summary>
 		public static float value => generator.Next(Steps + 1) / (float)Steps;
+
+		/// <summary>From min, included, to max, left out.</summary>
+		public static int Range(int min, int max) => generator.Next(min, max);
 	}
 }
