@@ -87,16 +87,16 @@ public class GameController : MonoBehaviour
     /// </summary>
     static public Point[] Neighbors(Point point)
     {
-        Point[] nineP = new Point[6];
+        Point[] neighbors = new Point[6];
 
-        nineP[0] = new Point(point.x - 1, point.y);
-        nineP[1] = new Point(point.x, point.y - 1);
-        nineP[2] = new Point(point.x + 1, point.y - 1);
-        nineP[3] = new Point(point.x + 1, point.y);
-        nineP[4] = new Point(point.x, point.y + 1);
-        nineP[5] = new Point(point.x - 1, point.y + 1);
+        neighbors[0] = new Point(point.x - 1, point.y);
+        neighbors[1] = new Point(point.x, point.y - 1);
+        neighbors[2] = new Point(point.x + 1, point.y - 1);
+        neighbors[3] = new Point(point.x + 1, point.y);
+        neighbors[4] = new Point(point.x, point.y + 1);
+        neighbors[5] = new Point(point.x - 1, point.y + 1);
 
-        return nineP;
+        return neighbors;
     }
 
     /// <summary>
@@ -422,16 +422,16 @@ public class GameController : MonoBehaviour
                 if (!charDone[6])
                 {
                     Point[] n = Neighbors(actNasaMember.coordinates);
-                    bool found2 = false;
+                    bool enemyAdjacent = false;
                     for (int i = 0; i < 6; i++)
                     {
                         if (enemy(n[i]))
                         {
-                            found2 = true;
+                            enemyAdjacent = true;
                             break;
                         }
                     }
-                    if (found2)
+                    if (enemyAdjacent)
                     {
                         tutorialMessagesShown++;
                         charDone[6] = true;
