@@ -545,7 +545,7 @@ public class GameController : MonoBehaviour
 
     private Point[] _edges;
     private int _edgesDB = 0;
-    private int cou;
+    private int roundsSinceSpawn;
     public virtual void NextRound()
     {
         //DESELECT ALL
@@ -564,7 +564,7 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            cou++;
+            roundsSinceSpawn++;
             foreach (SectarianController enemy in GetComponentsInChildren<SectarianController>())
             {
                 enemy.Round();
@@ -572,10 +572,10 @@ public class GameController : MonoBehaviour
 
             // Every eighth round after the first: one enemy with 50% chance, plus difficulty - 1
             // more.
-            if (cou == 8)
+            if (roundsSinceSpawn == 8)
             {
                 {
-                    cou = 0;
+                    roundsSinceSpawn = 0;
                     int newSectar = 0;
                     if (Random.value < 0.5) { newEnemy(); newSectar++; }
                     for (int i = 1; i < difficulty; i++) { newEnemy(); newSectar++; }
