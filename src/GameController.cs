@@ -306,7 +306,7 @@ public class GameController : MonoBehaviour
                     _grid[actDot.x + 50][actDot.y + 50].GetComponent<Renderer>().material = ActiveDotMaterial;
                     if (nasaMember(actDot))
                     {
-                        tooltip.activate((NasaMemberController)nasaMember(actDot));
+                        tooltip.activate(nasaMember(actDot));
                     }
                     else if (enemy(actDot))
                     {
